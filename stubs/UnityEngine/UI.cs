@@ -1,0 +1,145 @@
+// Stand-in for the Unity engine (UnityEngine.Events, UnityEngine.UI): UnityEvent and the UI
+// components as plain data holders (nothing is drawn; clicks come from the host).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    // Runtime listeners only; they are not copied by Instantiate (Unity does not serialize them).
+    [Serializable]
+    public class UnityEvent
+    {
+        readonly List<UnityAction> m_listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            if (call == null)
+                throw new ArgumentNullException(nameof(call));
+            m_listeners.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            m_listeners.RemoveAll(l => l == call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_listeners.Clear();
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction listener in m_listeners.ToArray())
+                listener();
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : Behaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+
+        internal override void CopyFrom(Component source, Cloner cloner)
+        {
+            color = ((Graphic)source).color;
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Image : MaskableGraphic
+    {
+        float m_fillAmount = 1f;
+
+        public Sprite sprite { get; set; }
+        public bool preserveAspect { get; set; }
+
+        public float fillAmount
+        {
+            get => m_fillAmount;
+            set => m_fillAmount = Mathf.Clamp01(value);
+        }
+
+        internal override void CopyFrom(Component source, Cloner cloner)
+        {
+            base.CopyFrom(source, cloner);
+            var s = (Image)source;
+            sprite = cloner.Remap(s.sprite);
+            preserveAspect = s.preserveAspect;
+            m_fillAmount = s.m_fillAmount;
+        }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        string m_text = "";
+
+        public virtual string text
+        {
+            get => m_text;
+            set => m_text = value ?? "";
+        }
+
+        public int fontSize { get; set; } = 14;
+
+        internal override void CopyFrom(Component source, Cloner cloner)
+        {
+            base.CopyFrom(source, cloner);
+            var s = (Text)source;
+            m_text = s.m_text;
+            fontSize = s.fontSize;
+        }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class Selectable : Behaviour
+    {
+        public bool interactable { get; set; } = true;
+
+        internal override void CopyFrom(Component source, Cloner cloner)
+        {
+            interactable = ((Selectable)source).interactable;
+        }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : Events.UnityEvent
+        {
+        }
+
+        // Starts empty in every instance, clones included.
+        ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get => m_OnClick;
+            set => m_OnClick = value ?? new ButtonClickedEvent();
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        public bool isOn { get; set; }
+
+        internal override void CopyFrom(Component source, Cloner cloner)
+        {
+            base.CopyFrom(source, cloner);
+            isOn = ((Toggle)source).isOn;
+        }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class ScrollRect : Behaviour
+    {
+    }
+}
