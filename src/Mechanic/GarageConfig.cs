@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mechanic.Models;
 
 namespace Mechanic
 {

@@ -2,7 +2,6 @@ using Common.GameUI;
 using Common.Utils;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStandardAssets.CrossPlatformInput;
 
 namespace Mechanic
 {

@@ -1,4 +1,3 @@
-using Gameplay.Cars;
 using UnityEngine;
 
 namespace Mechanic

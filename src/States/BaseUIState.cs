@@ -1,6 +1,4 @@
-using Common.Analytics;
 using Common.Managers;
-using Common.Managers.Services;
 using Common.Managers.States;
 using Common.Managers.States.UI;
 using Gameplay;
@@ -10,12 +8,9 @@ using Common.Managers.Audio;
 using UnityEngine;
 using Gameplay.Audio;
 
-using Common.Managers.Services.Model;
 using Common.Utils;
-using Input;
 using Common;
 using Common.Audio;
-using Common.Managers.IAPs;
 
 namespace States
 {

@@ -1,5 +1,6 @@
 using System;
 using Common.Managers;
+using Gameplay;
 using Common.Managers.States;
 using Common.Managers.States.UI;
 

@@ -7,7 +7,6 @@ using Common.Utils;
 using Gameplay;
 using GameUI;
 using Mechanic;
-using Misc;
 using UnityEngine;
 
 namespace States

@@ -1,6 +1,5 @@
 using Common.Managers;
 using Gameplay;
-using Gameplay.equipment;
 using GameUI;
 using VehicleAssembly;
 

@@ -1,10 +1,7 @@
 using Gameplay;
 using GameUI;
 using VehicleAssembly;
-using Misc;
-using Common.Extensions;
 using Common.Managers;
-using Gameplay.equipment;
 using Common.Utils;
 
 namespace States

@@ -1,4 +1,5 @@
 using Common.Managers;
+using Gameplay;
 using Common.Managers.States;
 using Common.Managers.States.UI;
 using UnityEngine;

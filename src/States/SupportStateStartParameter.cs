@@ -6,7 +6,6 @@ using Gameplay;
 
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Waterfall;
 
 namespace States
 {

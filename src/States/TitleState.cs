@@ -1,12 +1,10 @@
 using Common.Audio;
-using Common.AwesomeTechnologies.UI;
 using Common.Behaviours;
 using Common.Crosspromo;
 using Common.Managers;
 using Common.Managers.States;
 using Common.Managers.States.UI;
 using Common.Utils;
-using Common.Social;
 using GameUI;
 
 using Gameplay;

@@ -8,11 +8,7 @@ using System;
 using Gameplay;
 using UnityEngine;
 using GameUI;
-using Common.Plugins;
-using Common.AwesomeTechnologies.UI;
-using Common.AwesomeTechnologies.Utils;
 using Common.Utils;
-using Common.Waterfall;
 
 namespace States
 {

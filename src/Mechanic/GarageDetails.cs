@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Mechanic
+{
+    [System.Serializable]
+    public class GarageDetails
+    {
+        public Sprite sprite;
+    }
+}

@@ -1,0 +1,12 @@
+namespace Mechanic
+{
+    public enum Difficulties
+    {
+        Easy, Medium, Hard
+    }
+
+    public enum Rarity
+    {
+        Common, Uncommon, Rare
+    }
+}
