@@ -17,7 +17,8 @@ namespace Common.Managers
         private const float MIN_SECONDS_BETWEEN_VIDEOS = 60f;
         private const string REWARDED_TAG = "rewarded";
 
-        private static float lastVideoTime = float.NegativeInfinity;
+        private static HeyzapManagerV2 timedManager;
+        private static float lastVideoTime;
 
         public static void TryToShowBanner()
         {
@@ -29,8 +30,13 @@ namespace Common.Managers
             VideoResult result = new VideoResult();
             HeyzapManagerV2 heyzap = Manager.Get<HeyzapManagerV2>();
             float now = Time.realtimeSinceStartup;
-            // A clock behind the last show means the engine started a new run.
-            bool longEnough = now < lastVideoTime || now - lastVideoTime >= MIN_SECONDS_BETWEEN_VIDEOS;
+            // The interval is counted within a run, from its ad manager's first show.
+            if (heyzap != timedManager)
+            {
+                timedManager = heyzap;
+                lastVideoTime = float.NegativeInfinity;
+            }
+            bool longEnough = now - lastVideoTime >= MIN_SECONDS_BETWEEN_VIDEOS;
 
             if (longEnough && heyzap.AreAnyAdsAvaible())
             {
