@@ -45,6 +45,10 @@ namespace States
         {
             base.StartState(parameter);
             startParameter = parameter as GenericPopupStateStartParameter;
+            connector.leftButton.onClick.RemoveAllListeners();
+            connector.rightButton.onClick.RemoveAllListeners();
+            connector.leftButton.gameObject.SetActive(true);
+            connector.rightButton.gameObject.SetActive(true);
             startParameter.configureLeftButton(connector.leftButton, connector.leftButtonText);
             startParameter.configureRightButton(connector.rightButton, connector.rightButtonText);
             startParameter.configureMessage(connector.message);

@@ -292,7 +292,7 @@ namespace States
 
 		private void UpdateTutorialText ()
 		{
-			if (!vehicle.HasSelectedGroup ()) {				
+			if (vehicle.HasSelectedGroup ()) {				
 				if (vehicle.IsSelectedGroupHidden) {
 					connector.tutorialText.text = Manager.Get<TranslationsManager>().GetText("tutorial.mount.part", "Tap back button to mount last unmounted part");
 				} else {
