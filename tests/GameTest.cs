@@ -1,13 +1,16 @@
 using System;
 using System.IO;
 using System.Linq;
+using Gameplay;
 using System.Runtime.CompilerServices;
 using Common.Managers;
 using Common.Managers.States;
 using Example;
 using Gameplay;
 using Heyzap;
+using States;
 using UnityEngine;
+using VehicleAssembly;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -65,6 +68,29 @@ namespace Mechanic.Tests
         protected T Top<T>() where T : State
         {
             return Assert.IsType<T>(game.Top);
+        }
+
+        /// <summary>
+        /// Accepts the first job, with the tutorial already done.
+        /// </summary>
+        protected void StartFirstJob()
+        {
+            NewGame();
+            PlayerPrefs.SetInt("tutorial.show", 1);
+            AcceptJob();
+        }
+
+        protected void AcceptJob()
+        {
+            Do(game.Top is TitleState ? "tap startButton" : "tap jobsButton");
+            Do("tap reviewButton 1");
+            Do("tap acceptButton");
+            Wait(2.5f);
+        }
+
+        protected static VehiclePart Part(string name)
+        {
+            return GlobalData.repairVehicleScene.vehicle.GetComponentsInChildren<VehiclePart>(true).Single(p => p.name == name);
         }
     }
 }

@@ -10,29 +10,6 @@ namespace Mechanic.Tests
 {
     public class RepairOverviewTests : GameTest
     {
-        /// <summary>
-        /// Accepts the first job, with the tutorial already done.
-        /// </summary>
-        protected void StartFirstJob()
-        {
-            NewGame();
-            PlayerPrefs.SetInt("tutorial.show", 1);
-            AcceptJob();
-        }
-
-        protected void AcceptJob()
-        {
-            Do(game.Top is TitleState ? "tap startButton" : "tap jobsButton");
-            Do("tap reviewButton 1");
-            Do("tap acceptButton");
-            Wait(2.5f);
-        }
-
-        protected static VehiclePart Part(string name)
-        {
-            return GlobalData.repairVehicleScene.vehicle.GetComponentsInChildren<VehiclePart>(true).Single(p => p.name == name);
-        }
-
         [Fact]
         public void TappingAPartSelectsItsGroupAndShowsThePartButtons()
         {
