@@ -1,5 +1,6 @@
 // Stand-in for the Heyzap ad SDK: no real ads. Fetch makes an ad "available", a show prints one
-// line on standard output and sends the listener the events a real show sends, synchronously.
+// line on standard output and sends the listener the events a real show sends; a banner reports
+// "loaded" on the next engine frame.
 using System;
 
 namespace Heyzap
@@ -131,7 +132,8 @@ namespace Heyzap
             }
             IsShowing = true;
             Position = position;
-            SimulateEvent("loaded", null);
+            // The banner loads in the background: "loaded" comes a frame later.
+            UnityEngine.Engine.s_nextFrame.Add(() => SimulateEvent("loaded", null));
         }
 
         public static void Hide()

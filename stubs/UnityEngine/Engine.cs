@@ -47,6 +47,8 @@ namespace UnityEngine
         internal static readonly SceneData Asset = new SceneData("", SceneKind.Asset);
         internal static readonly SceneData Limbo = new SceneData("", SceneKind.Limbo);
 
+        // Work other stand-ins hand to the next frame, as an SDK answers asynchronously.
+        internal static readonly List<Action> s_nextFrame = new List<Action>();
         static readonly List<Object> s_pendingDestroy = new List<Object>();
         static readonly HashSet<Object> s_pendingSet = new HashSet<Object>(ReferenceEqualityComparer.Instance);
         static readonly List<KeyValuePair<double, Object>> s_delayed = new List<KeyValuePair<double, Object>>();
@@ -445,6 +447,10 @@ namespace UnityEngine
             {
                 Time.Advance();
                 SceneManagement.SceneManager.CompletePending();
+                Action[] handedOn = s_nextFrame.ToArray();
+                s_nextFrame.Clear();
+                foreach (Action action in handedOn)
+                    action();
                 var starting = new List<MonoBehaviour>();
                 foreach (Component c in s_components)
                 {
@@ -509,6 +515,7 @@ namespace UnityEngine
             s_pendingDestroy.Clear();
             s_pendingSet.Clear();
             s_delayed.Clear();
+            s_nextFrame.Clear();
             s_assetMode = false;
             s_suppress = 0;
             SceneManagement.SceneManager.ResetState();

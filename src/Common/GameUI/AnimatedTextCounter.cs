@@ -21,7 +21,9 @@ namespace Common.GameUI
         {
             if (text == null)
                 text = GetComponent<Text>();
-            startValue = shownValue;
+            // Counts from the number the text shows now: its owner may have set it directly.
+            int current;
+            startValue = int.TryParse(text.text, out current) ? current : shownValue;
             targetValue = value;
             startTime = Time.realtimeSinceStartup;
             Show(startValue);

@@ -66,6 +66,7 @@ namespace Common.Managers
         void SetStatsListeners()
         {
             HZBannerAd.SetDisplayListener(HZBannerAdListener);
+            HZInterstitialAd.SetDisplayListener(HZInterstitialAdListener);
             HZIncentivizedAd.SetDisplayListener(HZIncentivizedAdListener);
         }
 
