@@ -137,6 +137,8 @@ namespace States
 		public override void UpdateState ()
 		{
 			base.UpdateState ();
+			if (!Manager.Get<StateMachineManager> ().IsCurrentStateA<OrderToolState> ())
+				return;
 			// Delivery data is advanced before the UI reads it, so a finished delivery unlocks the
 			// tool and pops this screen in the same frame.
 			Gameplay.DeliveryData.Update ();
