@@ -412,6 +412,12 @@ namespace UnityEngine
             });
             foreach (Object o in due)
                 DestroyNow(o, true);
+            RunPendingDestroys();
+            Compact();
+        }
+
+        static void RunPendingDestroys()
+        {
             while (s_pendingDestroy.Count > 0)
             {
                 var batch = s_pendingDestroy.ToArray();
@@ -420,7 +426,6 @@ namespace UnityEngine
                 foreach (Object o in batch)
                     DestroyNow(o, true);
             }
-            Compact();
         }
 
         internal static void DontDestroyOnLoad(Object target)
@@ -445,6 +450,8 @@ namespace UnityEngine
             s_inFrame = true;
             try
             {
+                // A Destroy asked for between frames (by the host's taps) ends the frame before.
+                RunPendingDestroys();
                 Time.Advance();
                 SceneManagement.SceneManager.CompletePending();
                 Action[] handedOn = s_nextFrame.ToArray();
