@@ -43,7 +43,7 @@ namespace Mechanic
         /// <summary>
         /// Where the first finger held on the button is, if one is.
         /// </summary>
-        public static bool TryGetTouchPosition(SimpleRepeatButton button, out Vector2 position)
+        internal static bool TryGetTouchPosition(SimpleRepeatButton button, out Vector2 position)
         {
             position = Vector2.zero;
             if (button == null || !button.pressed)

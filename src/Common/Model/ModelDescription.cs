@@ -8,7 +8,7 @@ namespace Common.Model
     /// </summary>
     public class ModelDescription
     {
-        public IDictionary<string, object> values { get; } = new Dictionary<string, object>();
+        internal IDictionary<string, object> values { get; } = new Dictionary<string, object>();
 
         public void AddDescription(string key, int defaultValue)
         {
