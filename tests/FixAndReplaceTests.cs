@@ -34,15 +34,6 @@ namespace Mechanic.Tests
             Top<ReplacePartState>();
         }
 
-        private static void SetDeliveryTime(float seconds)
-        {
-            JobsBalanceModule balance = Manager.Get<ModelManager>().jobsBalance;
-            ModelDescription description = new ModelDescription();
-            balance.FillModelDescription(description);
-            description.AddDescription("jobs.delivery.time", seconds);
-            balance.settings = new ModelSettings(description);
-        }
-
         [Fact]
         public void RubbingADamagedPartFixesItAndPutsItBack()
         {
@@ -118,7 +109,7 @@ namespace Mechanic.Tests
         public void AnOrderTakesTheCoinsAndArrivesAfterTheDeliveryTime()
         {
             OpenReplaceOfTheBrokenWheel();
-            SetDeliveryTime(1f);
+            Override(Manager.Get<ModelManager>().jobsBalance, model => model.AddDescription("jobs.delivery.time", 1f));
             string order = Do("tap orderButton");
             Top<OrderPartState>();
             Assert.Contains("price \"40\"", order);

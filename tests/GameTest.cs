@@ -5,6 +5,7 @@ using Gameplay;
 using System.Runtime.CompilerServices;
 using Common.Managers;
 using Common.Managers.States;
+using Common.Model;
 using Example;
 using Gameplay;
 using Heyzap;
@@ -86,6 +87,17 @@ namespace Mechanic.Tests
             Do("tap reviewButton 1");
             Do("tap acceptButton");
             Wait(2.5f);
+        }
+
+        /// <summary>
+        /// Gives a model module settings changed from its described defaults.
+        /// </summary>
+        protected static void Override(ModelModule module, Action<ModelDescription> change)
+        {
+            ModelDescription description = new ModelDescription();
+            module.FillModelDescription(description);
+            change(description);
+            module.settings = new ModelSettings(description);
         }
 
         protected static VehiclePart Part(string name)

@@ -36,11 +36,7 @@ namespace Mechanic.Tests
 
         private static void SetUpgrade(string key, int value)
         {
-            UpgradesModule upgrades = Manager.Get<ModelManager>().upgrades;
-            ModelDescription description = new ModelDescription();
-            upgrades.FillModelDescription(description);
-            description.AddDescription(key, value);
-            upgrades.settings = new ModelSettings(description);
+            Override(Manager.Get<ModelManager>().upgrades, model => model.AddDescription(key, value));
         }
 
         private static string ToolStates(string screen)
