@@ -6,8 +6,6 @@ namespace GooglePlayGames.BasicApi
 {
     public struct PlayGamesClientConfiguration
     {
-        public static readonly PlayGamesClientConfiguration DefaultConfiguration = new Builder().Build();
-
         public class Builder
         {
             public PlayGamesClientConfiguration Build()
@@ -31,8 +29,6 @@ namespace GooglePlayGames.BasicApi
 
     public enum LeaderboardTimeSpan
     {
-        Daily,
-        Weekly,
         AllTime
     }
 

@@ -62,13 +62,5 @@ namespace GooglePlayGames
                 : string.Join(", ", best.Select((s, i) => (i + 1) + ". " + s.formattedValue));
             Console.WriteLine("[Google Play Games] leaderboard " + leaderboardId + ": " + rows);
         }
-
-        public override void ShowAchievementsUI()
-        {
-            string rows = achievements.Count == 0
-                ? "no achievements yet"
-                : string.Join(", ", achievements.Values.Select(a => a.id + " " + a.percentCompleted + "%"));
-            Console.WriteLine("[Google Play Games] achievements: " + rows);
-        }
     }
 }

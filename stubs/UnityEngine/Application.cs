@@ -10,14 +10,8 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        Android = 11
     }
 
     public static class Application
@@ -25,8 +19,6 @@ namespace UnityEngine
         public static string productName => "Mechanic";
         public static string identifier => "com.example.mechanic";
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
 
         public static void OpenURL(string url)
         {
@@ -46,8 +38,6 @@ namespace UnityEngine
         public static void Log(object message) => Write("[Log]", message);
         public static void LogWarning(object message) => Write("[Warning]", message);
         public static void LogError(object message) => Write("[Error]", message);
-        public static void LogFormat(string format, params object[] args) => Write("[Log]", string.Format(format, args));
-        public static void LogException(Exception exception) => Write("[Error]", exception);
     }
 
     public static class PlayerPrefs
@@ -85,9 +75,7 @@ namespace UnityEngine
 
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Store.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue) => Store.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Store.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Store.ContainsKey(key);
 

@@ -6,9 +6,6 @@ namespace UnityEngine.Audio
 {
     public class AudioMixerGroup : Object
     {
-        public AudioMixerGroup()
-        {
-        }
     }
 }
 
@@ -38,12 +35,9 @@ namespace UnityEngine
         bool m_playing;
         bool m_paused;
         double m_start;
-        double m_pausedAt;
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 
@@ -72,30 +66,6 @@ namespace UnityEngine
             m_paused = false;
         }
 
-        public void Pause()
-        {
-            if (isPlaying)
-            {
-                m_paused = true;
-                m_pausedAt = Time.s_unscaledTime;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (m_paused)
-            {
-                m_start += Time.s_unscaledTime - m_pausedAt;
-                m_paused = false;
-            }
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            if (clip == null)
-                Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
-        }
-
         internal override void OnEngineEnable()
         {
             if (playOnAwake && clip != null)
@@ -112,8 +82,6 @@ namespace UnityEngine
             var s = (AudioSource)source;
             clip = cloner.Remap(s.clip);
             loop = s.loop;
-            volume = s.volume;
-            mute = s.mute;
             playOnAwake = s.playOnAwake;
             outputAudioMixerGroup = cloner.Remap(s.outputAudioMixerGroup);
         }

@@ -74,7 +74,6 @@ namespace UnityEngine
             var go = new GameObject(source.name, Engine.Limbo);
             go.m_activeSelf = source.m_activeSelf;
             go.layer = source.layer;
-            go.tag = source.tag;
             if (source.m_transform is RectTransform)
                 go.ReplaceTransformWithRect();
             m_map[source] = go;

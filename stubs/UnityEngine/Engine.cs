@@ -104,20 +104,6 @@ namespace UnityEngine
                 s_roots.Insert(toEnd ? s_roots.Count : 0, go);
         }
 
-        internal static int RootSiblingIndex(GameObject go)
-        {
-            SceneData scene = go.m_scene;
-            int index = 0;
-            foreach (GameObject r in s_roots)
-            {
-                if (ReferenceEquals(r, go))
-                    return index;
-                if (ReferenceEquals(r.m_scene, scene) && !r.m_destroyed)
-                    index++;
-            }
-            return -1;
-        }
-
         internal static List<GameObject> RootsOf(SceneData scene)
         {
             var result = new List<GameObject>();

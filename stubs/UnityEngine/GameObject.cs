@@ -12,11 +12,6 @@ namespace UnityEngine
         // Scene of a root object; children belong to their root's scene.
         internal SceneData m_scene;
         int m_layer;
-        string m_tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, (SceneData)null)
         {
@@ -54,12 +49,6 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get => m_tag;
-            set => m_tag = value ?? "Untagged";
-        }
-
         public bool activeSelf => m_activeSelf;
 
         public bool activeInHierarchy
@@ -72,15 +61,6 @@ namespace UnityEngine
                         return false;
                 }
                 return true;
-            }
-        }
-
-        public SceneManagement.Scene scene
-        {
-            get
-            {
-                SceneData data = RootScene;
-                return data != null && data.IsSceneKind && !m_destroyed ? new SceneManagement.Scene(data.handle) : default;
             }
         }
 
@@ -113,17 +93,6 @@ namespace UnityEngine
                     return c;
             }
             return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            var result = new List<T>();
-            foreach (Component c in m_components)
-            {
-                if (c is T t)
-                    result.Add(t);
-            }
-            return result.ToArray();
         }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine, UnityEngine.EventSystems): touches and the pointer
 // handler interfaces. Touches come from Host.PressPointer/MovePointer/ReleasePointer.
-using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -19,7 +18,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -46,15 +44,6 @@ namespace UnityEngine
             }
         }
 
-        public static int touchCount => s_pointers.Count;
-
-        public static Touch GetTouch(int index)
-        {
-            if (index < 0 || index >= s_pointers.Count)
-                throw new ArgumentException("Index out of bounds.");
-            return s_pointers[index].touch;
-        }
-
         static Pointer Find(int id) => s_pointers.Find(p => p.touch.fingerId == id);
 
         static PointerEventData EventData(int id, Vector2 position)
@@ -70,7 +59,7 @@ namespace UnityEngine
                 p = new Pointer();
                 s_pointers.Add(p);
             }
-            p.touch = new Touch { fingerId = id, position = position, deltaPosition = Vector2.zero, phase = TouchPhase.Began };
+            p.touch = new Touch { fingerId = id, position = position, phase = TouchPhase.Began };
             p.settleFrame = Time.frameCount + 1;
             p.pressTarget = null;
             // The first object from the target upwards with an active, enabled down handler gets it.
@@ -105,7 +94,6 @@ namespace UnityEngine
             if (p == null || p.touch.phase == TouchPhase.Ended || p.touch.phase == TouchPhase.Canceled)
                 return;
             Touch t = p.touch;
-            t.deltaPosition = position - t.position;
             t.position = position;
             t.phase = TouchPhase.Moved;
             p.touch = t;
@@ -119,7 +107,6 @@ namespace UnityEngine
                 return;
             Touch t = p.touch;
             t.phase = TouchPhase.Ended;
-            t.deltaPosition = Vector2.zero;
             p.touch = t;
             p.settleFrame = Time.frameCount + 1;
             GameObject target = p.pressTarget;
@@ -145,7 +132,6 @@ namespace UnityEngine
                 {
                     Touch t = p.touch;
                     t.phase = TouchPhase.Stationary;
-                    t.deltaPosition = Vector2.zero;
                     p.touch = t;
                 }
             }

@@ -29,8 +29,6 @@ namespace UnityEngine
         internal virtual string GetNameInternal() => m_name;
         internal virtual void SetNameInternal(string value) => m_name = value ?? "";
 
-        public int GetInstanceID() => m_id;
-
         public override string ToString() => m_destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
         public override bool Equals(object other)
@@ -74,24 +72,9 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, null, false, null, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, false, null, null);
-        }
-
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             return (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, null, false, position, rotation);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null, false, null, null);
         }
 
         public static void Destroy(Object obj)
@@ -154,8 +137,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>();
@@ -208,11 +189,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Coroutines.Start(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(routine);
         }
 
         public void StopAllCoroutines()

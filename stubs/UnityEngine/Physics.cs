@@ -9,15 +9,9 @@ namespace UnityEngine
     {
         internal Collider m_Collider;
         internal Vector3 m_Point;
-        internal Vector3 m_Normal;
-        internal float m_Distance;
 
         public Collider collider => m_Collider;
         public Vector3 point { get => m_Point; set => m_Point = value; }
-        public Vector3 normal { get => m_Normal; set => m_Normal = value; }
-        public float distance { get => m_Distance; set => m_Distance = value; }
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
     }
 
     public class Collider : Component
@@ -100,26 +94,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-
-        internal override bool GetLocalBox(out Bounds local)
-        {
-            local = new Bounds(center, Vector3.one * (2f * radius));
-            return true;
-        }
-
-        internal override void CopyFrom(Component source, Cloner cloner)
-        {
-            base.CopyFrom(source, cloner);
-            var s = (SphereCollider)source;
-            center = s.center;
-            radius = s.radius;
-        }
-    }
-
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
@@ -179,11 +153,6 @@ namespace UnityEngine
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Cast(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers, null, out hitInfo);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             return Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, null, out hitInfo);
@@ -192,16 +161,6 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             return Cast(ray.origin, ray.direction, maxDistance, layerMask, null, out hitInfo);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Cast(origin, direction, maxDistance, DefaultRaycastLayers, null, out hitInfo);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            return Cast(origin, direction, maxDistance, layerMask, null, out hitInfo);
         }
 
         // Nearest hit on the world bounds of enabled colliders; colliders whose bounds hold the
@@ -225,12 +184,9 @@ namespace UnityEngine
                     continue;
                 if (found && t == best)
                     continue;
-                Vector3 normal = Vector3.zero;
-                if (axis >= 0)
-                    normal[axis] = dir[axis] > 0f ? -1f : 1f;
                 found = true;
                 best = t;
-                hitInfo = new RaycastHit { m_Collider = c, m_Distance = t, m_Point = origin + dir * t, m_Normal = normal };
+                hitInfo = new RaycastHit { m_Collider = c, m_Point = origin + dir * t };
             }
             return found;
         }
@@ -245,16 +201,13 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
         FreezeRotationX = 16,
         FreezeRotationY = 32,
         FreezeRotationZ = 64,
-        FreezePosition = FreezePositionX | FreezePositionY | FreezePositionZ,
-        FreezeRotation = FreezeRotationX | FreezeRotationY | FreezeRotationZ,
-        FreezeAll = FreezePosition | FreezeRotation
+        FreezeRotation = FreezeRotationX | FreezeRotationY | FreezeRotationZ
     }
 
     public class Rigidbody : Component
@@ -282,22 +235,6 @@ namespace UnityEngine
         {
             get => transform.rotation;
             set => transform.rotation = value;
-        }
-
-        // ForceMode.Force: applied over the next fixed step.
-        public void AddForce(Vector3 force)
-        {
-            m_force += force;
-        }
-
-        public void MovePosition(Vector3 position)
-        {
-            this.position = position;
-        }
-
-        public void MoveRotation(Quaternion rot)
-        {
-            rotation = rot;
         }
 
         internal void Step(float dt)

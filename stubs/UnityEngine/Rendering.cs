@@ -14,9 +14,7 @@ namespace UnityEngine
     public sealed class Mesh : Object
     {
         Vector3[] m_vertices = new Vector3[0];
-        Vector3[] m_normals = new Vector3[0];
         Color[] m_colors = new Color[0];
-        Vector2[] m_uv = new Vector2[0];
         int[] m_triangles = new int[0];
         Bounds m_bounds;
 
@@ -34,22 +32,10 @@ namespace UnityEngine
             }
         }
 
-        public Vector3[] normals
-        {
-            get => (Vector3[])m_normals.Clone();
-            set => m_normals = value != null ? (Vector3[])value.Clone() : new Vector3[0];
-        }
-
         public Color[] colors
         {
             get => (Color[])m_colors.Clone();
             set => m_colors = value != null ? (Color[])value.Clone() : new Color[0];
-        }
-
-        public Vector2[] uv
-        {
-            get => (Vector2[])m_uv.Clone();
-            set => m_uv = value != null ? (Vector2[])value.Clone() : new Vector2[0];
         }
 
         public int[] triangles
@@ -57,8 +43,6 @@ namespace UnityEngine
             get => (int[])m_triangles.Clone();
             set => m_triangles = value != null ? (int[])value.Clone() : new int[0];
         }
-
-        public int vertexCount => m_vertices.Length;
 
         public Bounds bounds
         {
@@ -79,31 +63,12 @@ namespace UnityEngine
             m_bounds = b;
         }
 
-        // Area-weighted vertex normals from the triangles.
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[m_vertices.Length];
-            for (int i = 0; i + 2 < m_triangles.Length; i += 3)
-            {
-                int a = m_triangles[i], b = m_triangles[i + 1], c = m_triangles[i + 2];
-                Vector3 face = Vector3.Cross(m_vertices[b] - m_vertices[a], m_vertices[c] - m_vertices[a]);
-                n[a] += face;
-                n[b] += face;
-                n[c] += face;
-            }
-            for (int i = 0; i < n.Length; i++)
-                n[i] = n[i].normalized;
-            m_normals = n;
-        }
-
         internal override Object CloneObject()
         {
             return new Mesh
             {
                 m_vertices = (Vector3[])m_vertices.Clone(),
-                m_normals = (Vector3[])m_normals.Clone(),
                 m_colors = (Color[])m_colors.Clone(),
-                m_uv = (Vector2[])m_uv.Clone(),
                 m_triangles = (int[])m_triangles.Clone(),
                 m_bounds = m_bounds
             };
@@ -113,7 +78,6 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         Mesh m_mesh;
-        bool m_ownsMesh;
 
         public Mesh sharedMesh
         {
@@ -121,25 +85,7 @@ namespace UnityEngine
             set
             {
                 m_mesh = value;
-                m_ownsMesh = false;
             }
-        }
-
-        // The first access gives this filter its own copy of the shared mesh.
-        public Mesh mesh
-        {
-            get
-            {
-                if (!m_ownsMesh || m_mesh == null)
-                {
-                    Mesh copy = m_mesh != null ? (Mesh)m_mesh.CloneObject() : new Mesh();
-                    copy.name = m_mesh != null ? m_mesh.name + " Instance" : "";
-                    m_mesh = copy;
-                    m_ownsMesh = true;
-                }
-                return m_mesh;
-            }
-            set => sharedMesh = value;
         }
 
         internal override void CopyFrom(Component source, Cloner cloner)
@@ -281,28 +227,9 @@ namespace UnityEngine
             set => m_shader = value;
         }
 
-        public Color color
-        {
-            get => GetColor("_Color");
-            set => SetColor("_Color", value);
-        }
-
-        public Texture mainTexture
-        {
-            get => GetTexture("_MainTex");
-            set => SetTexture("_MainTex", value);
-        }
-
         public void SetColor(string name, Color value) => m_properties[name] = value;
         public Color GetColor(string name) => m_properties.TryGetValue(name, out object v) && v is Color c ? c : Color.white;
         public void SetTexture(string name, Texture value) => m_properties[name] = value;
-        public Texture GetTexture(string name) => m_properties.TryGetValue(name, out object v) ? v as Texture : null;
-        public void SetFloat(string name, float value) => m_properties[name] = value;
-        public float GetFloat(string name) => m_properties.TryGetValue(name, out object v) && v is float f ? f : 0f;
-
-        // No shader sources here: a property exists once set, and the standard colour and main
-        // texture always exist.
-        public bool HasProperty(string name) => name == "_Color" || name == "_MainTex" || m_properties.ContainsKey(name);
 
         internal override Object CloneObject() => new Material(this);
     }
@@ -349,23 +276,6 @@ namespace UnityEngine
                 m_pixels[y * m_width + x] = color;
         }
 
-        // Coordinates outside the texture wrap around (Unity's default repeat mode).
-        public Color GetPixel(int x, int y)
-        {
-            x = ((x % m_width) + m_width) % m_width;
-            y = ((y % m_height) + m_height) % m_height;
-            return m_pixels[y * m_width + x];
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors == null || colors.Length != m_pixels.Length)
-                throw new ArgumentException("Array size must be at least width*height");
-            Array.Copy(colors, m_pixels, m_pixels.Length);
-        }
-
-        public Color[] GetPixels() => (Color[])m_pixels.Clone();
-
         // Uploading to a GPU has no counterpart here; the pixels are already in place.
         public void Apply()
         {
@@ -406,26 +316,11 @@ namespace UnityEngine
 
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
 
         public float aspect
         {
             get => m_aspect ?? (float)Screen.width / Screen.height;
             set => m_aspect = value;
-        }
-
-        // First live, enabled camera tagged "MainCamera".
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera c in Engine.LiveComponents<Camera>())
-                {
-                    if (c.m_enabled && c.m_gameObject.tag == "MainCamera")
-                        return c;
-                }
-                return null;
-            }
         }
 
         float TanHalf => (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -446,12 +341,6 @@ namespace UnityEngine
             return new Ray(origin, t.rotation * near);
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Transform t = transform;
-            return t.position + t.rotation * ScreenToView(position, position.z);
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Transform t = transform;
@@ -468,7 +357,6 @@ namespace UnityEngine
             var s = (Camera)source;
             fieldOfView = s.fieldOfView;
             nearClipPlane = s.nearClipPlane;
-            farClipPlane = s.farClipPlane;
             m_aspect = s.m_aspect;
         }
     }

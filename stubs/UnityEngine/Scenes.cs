@@ -34,7 +34,6 @@ namespace UnityEngine
     {
         internal Action m_work;
         bool m_done;
-        Action<AsyncOperation> m_completed;
 
         internal AsyncOperation(Action work)
         {
@@ -42,34 +41,11 @@ namespace UnityEngine
         }
 
         public bool isDone => m_done;
-        public float progress => m_done ? 1f : 0f;
-        // Kept for the callers; activation is never held back here.
-        public bool allowSceneActivation { get; set; } = true;
-
-        // A handler added after completion is called at once, as in Unity.
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_done)
-                {
-                    value?.Invoke(this);
-                }
-                else
-                {
-                    m_completed += value;
-                }
-            }
-            remove => m_completed -= value;
-        }
 
         internal void Complete()
         {
             m_work?.Invoke();
             m_done = true;
-            Action<AsyncOperation> handlers = m_completed;
-            m_completed = null;
-            handlers?.Invoke(this);
         }
     }
 }
@@ -82,7 +58,7 @@ namespace UnityEngine.SceneManagement
         Additive = 1
     }
 
-    public struct Scene : IEquatable<Scene>
+    public struct Scene
     {
         readonly int m_Handle;
 
@@ -95,22 +71,12 @@ namespace UnityEngine.SceneManagement
 
         public string name => Data?.name;
         public bool isLoaded => Data != null && Data.loaded;
-        public int buildIndex => -1;
-        public int rootCount => GetRootGameObjects().Length;
-
-        public bool IsValid() => Data != null;
 
         public GameObject[] GetRootGameObjects()
         {
             SceneData data = Data;
             return data == null ? new GameObject[0] : Engine.RootsOf(data).ToArray();
         }
-
-        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
-        public bool Equals(Scene other) => m_Handle == other.m_Handle;
-        public override bool Equals(object other) => other is Scene s && Equals(s);
-        public override int GetHashCode() => m_Handle;
     }
 
     public static class SceneManager
@@ -141,8 +107,6 @@ namespace UnityEngine.SceneManagement
             }
             return default;
         }
-
-        public static Scene GetActiveScene() => s_active == null ? default : new Scene(s_active.handle);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {

@@ -10,10 +10,6 @@ namespace UnityEngine.SocialPlatforms
     {
         string leaderboardID { get; set; }
         long value { get; set; }
-        string userID { get; }
-        DateTime date { get; }
-        string formattedValue { get; }
-        int rank { get; }
     }
 
     public interface IAchievement
@@ -27,9 +23,6 @@ namespace UnityEngine.SocialPlatforms
     {
         void ReportScore(long score, string board, Action<bool> callback);
         void ReportProgress(string achievementID, double progress, Action<bool> callback);
-        void LoadAchievements(Action<IAchievement[]> callback);
-        void ShowLeaderboardUI();
-        void ShowAchievementsUI();
     }
 
     /// <summary>A score kept in memory for the single local player.</summary>
@@ -45,7 +38,6 @@ namespace UnityEngine.SocialPlatforms
 
         public string leaderboardID { get; set; }
         public long value { get; set; }
-        public string userID { get { return "local"; } }
         public DateTime date { get; private set; }
         public string formattedValue { get { return value.ToString(); } }
         public int rank { get; private set; }
@@ -101,10 +93,6 @@ namespace UnityEngine.SocialPlatforms
         {
         }
 
-        public virtual void ShowAchievementsUI()
-        {
-        }
-
         /// <summary>The kept scores of a board, best (highest) first; empty if none.</summary>
         protected List<Score> BestFirst(string board)
         {
@@ -148,16 +136,6 @@ namespace UnityEngine
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             Active.ReportProgress(achievementID, progress, callback);
-        }
-
-        public static void LoadAchievements(Action<IAchievement[]> callback)
-        {
-            Active.LoadAchievements(callback);
-        }
-
-        public static void ShowLeaderboardUI()
-        {
-            Active.ShowLeaderboardUI();
         }
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 
         public static float time => (float)s_time;
         public static float deltaTime => s_inFixedStep ? s_fixedDeltaTime : s_deltaTime;
-        public static float unscaledTime => (float)s_unscaledTime;
         public static float unscaledDeltaTime => s_unscaledDeltaTime;
         public static float realtimeSinceStartup => (float)s_unscaledTime;
         public static float fixedDeltaTime => s_fixedDeltaTime;
@@ -80,54 +79,6 @@ namespace UnityEngine
     {
     }
 
-    // Yielded as a nested routine that waits while keepWaiting is true.
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double m_end = -1;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_end < 0)
-                    m_end = Time.s_unscaledTime + waitTime;
-                if (Time.s_unscaledTime + 1e-6 < m_end)
-                    return true;
-                m_end = -1;
-                return false;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting => !m_Predicate();
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
@@ -162,12 +113,6 @@ namespace UnityEngine
             s_all.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static void Stop(Coroutine co)
-        {
-            if (co != null)
-                co.m_done = true;
         }
 
         internal static void StopAll(MonoBehaviour owner)

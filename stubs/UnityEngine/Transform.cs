@@ -53,12 +53,6 @@ namespace UnityEngine
             set => rotation = Quaternion.Euler(value);
         }
 
-        public Vector3 localEulerAngles
-        {
-            get => m_localRotation.eulerAngles;
-            set => m_localRotation = Quaternion.Euler(value);
-        }
-
         // World scale seen along the object's own axes (exact when no skew is involved).
         public Vector3 lossyScale
         {
@@ -94,7 +88,6 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         internal Affine LocalToWorld
         {
@@ -110,13 +103,6 @@ namespace UnityEngine
             if (index < 0 || index >= m_children.Count)
                 throw new ArgumentOutOfRangeException(nameof(index), "Transform child out of bounds");
             return m_children[index];
-        }
-
-        public int GetSiblingIndex()
-        {
-            if (m_parent != null)
-                return m_parent.m_children.IndexOf(this);
-            return Engine.RootSiblingIndex(m_gameObject);
         }
 
         public void SetAsLastSibling()
@@ -144,8 +130,6 @@ namespace UnityEngine
                 Engine.MoveRoot(m_gameObject, false);
             }
         }
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -211,30 +195,12 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 position) => LocalToWorld.MultiplyPoint(position);
         public Vector3 InverseTransformPoint(Vector3 position) => LocalToWorld.Inverse().MultiplyPoint(position);
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
-        }
 
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 dir = worldPosition - position;
             if (dir.sqrMagnitude > 1e-12f)
                 rotation = Quaternion.LookRotation(dir, Vector3.up);
-        }
-
-        // Moves along the object's own axes (Space.Self, Unity's default).
-        public void Translate(Vector3 translation)
-        {
-            position += TransformDirection(translation);
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            localRotation = m_localRotation * Quaternion.Euler(eulers);
         }
 
         public IEnumerator GetEnumerator()

@@ -20,11 +20,6 @@ namespace UnityEngine.Events
             m_listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_listeners.RemoveAll(l => l == call);
-        }
-
         public void RemoveAllListeners()
         {
             m_listeners.Clear();
@@ -57,16 +52,8 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        float m_fillAmount = 1f;
-
         public Sprite sprite { get; set; }
         public bool preserveAspect { get; set; }
-
-        public float fillAmount
-        {
-            get => m_fillAmount;
-            set => m_fillAmount = Mathf.Clamp01(value);
-        }
 
         internal override void CopyFrom(Component source, Cloner cloner)
         {
@@ -74,7 +61,6 @@ namespace UnityEngine.UI
             var s = (Image)source;
             sprite = cloner.Remap(s.sprite);
             preserveAspect = s.preserveAspect;
-            m_fillAmount = s.m_fillAmount;
         }
     }
 
@@ -88,14 +74,11 @@ namespace UnityEngine.UI
             set => m_text = value ?? "";
         }
 
-        public int fontSize { get; set; } = 14;
-
         internal override void CopyFrom(Component source, Cloner cloner)
         {
             base.CopyFrom(source, cloner);
             var s = (Text)source;
             m_text = s.m_text;
-            fontSize = s.fontSize;
         }
     }
 
@@ -129,13 +112,6 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public bool isOn { get; set; }
-
-        internal override void CopyFrom(Component source, Cloner cloner)
-        {
-            base.CopyFrom(source, cloner);
-            isOn = ((Toggle)source).isOn;
-        }
     }
 
     [RequireComponent(typeof(RectTransform))]
