@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Gameplay;
 using System.Runtime.CompilerServices;
 using Common.Managers;
 using Common.Managers.States;
