@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): GameObject (components, activity, layer, tag, scene).
+// Stand-in for the Unity engine (UnityEngine): GameObject (components, activity, layer).
 using System;
 using System.Collections.Generic;
 
