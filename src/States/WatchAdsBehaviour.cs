@@ -1,11 +1,10 @@
 namespace States
 {
     /// <summary>
-    /// DEFAULT pays the model's coins for a watched ad; CALLBACK_ONLY leaves the reward to the
-    /// caller's doAfterWatchedAd.
+    /// What a watched ad in the watch-ads popup gives: DEFAULT pays the model's coins for an ad.
     /// </summary>
     public enum WatchAdsBehaviour
     {
-        DEFAULT, CALLBACK_ONLY
+        DEFAULT
     }
 }
