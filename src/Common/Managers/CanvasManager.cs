@@ -11,8 +11,6 @@ namespace Common.Managers
 
         public override void Init()
         {
-            if (canvas == null)
-                canvas = FindObjectOfType<Canvas>();
         }
     }
 }
