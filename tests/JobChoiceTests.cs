@@ -75,6 +75,8 @@ namespace Mechanic.Tests
             Assert.Equal(4, GlobalData.generatedJobs.Count);
             Assert.True(GlobalData.generatedJobs[3].Locked);
             Assert.Equal(3, GlobalData.generatedJobs.Count(job => !job.Locked));
+            // Each job keeps the damage its card was computed from, also where two share a group.
+            Assert.All(GlobalData.generatedJobs, job => Assert.Equal(job.reward, job.brokenGroup.GetBrokenPartsPrice() + 50 * job.depthSummarized));
         }
     }
 }

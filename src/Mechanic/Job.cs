@@ -4,9 +4,10 @@ using VehicleAssembly;
 namespace Mechanic
 {
     /// <summary>
-    /// A repair job. Creating it breaks a group of the chosen vehicle prefab (the tutorial group
-    /// for the first job); the vehicle spawned for the job copies that group's state. A job tied
-    /// to a tool is locked until the tool is unlocked.
+    /// A repair job. The first job breaks the tutorial group of the chosen vehicle prefab; any
+    /// other job breaks its own hidden copy of a group, so jobs on one group keep their own
+    /// damage. The vehicle spawned for the job copies that group's state. A job tied to a tool is
+    /// locked until the tool is unlocked.
     /// </summary>
     public class Job
     {
@@ -52,8 +53,10 @@ namespace Mechanic
             else
             {
                 difficulty = Random.Range(0f, GameConfig.upgradesConfig.GetDifficultyCap(tool));
-                brokenGroup = vehicleComponent.GetRandomGroup();
-                RepairGroup(brokenGroup);
+                brokenGroup = Object.Instantiate(vehicleComponent.GetRandomGroup());
+                brokenGroup.gameObject.SetActive(false);
+                // Kept over the scene loads between choosing the job and spawning its vehicle.
+                Object.DontDestroyOnLoad(brokenGroup.gameObject);
                 brokenGroup.Break(DESTROY_PART_CHANCE, DAMAGE_PART_CHANCE, difficulty);
             }
 
