@@ -69,6 +69,8 @@ namespace Mechanic.Tests
 
             Top<AnalysisResultsState>();
             Assert.Equal(10 + 50 - 50, GlobalData.coins);
+            Wait(1f);
+            Assert.Contains("coinsText \"10\"", game.Screen());
         }
 
         [Fact]

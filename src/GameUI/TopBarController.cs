@@ -56,12 +56,14 @@ namespace GameUI
 
         /// <summary>
         /// Animated, the number counts up to the new amount (with an AnimatedTextCounter on the
-        /// coins text).
+        /// coins text); otherwise it shows at once, and a count still running stops.
         /// </summary>
         public void RefreshCoins(bool animate)
         {
             shownCoins = GlobalData.coins;
             AnimatedTextCounter counter = coinsText.GetComponent<AnimatedTextCounter>();
+            if (counter != null)
+                counter.enabled = animate;
             if (animate && counter != null)
                 counter.AnimateTo(shownCoins);
             else
