@@ -32,6 +32,7 @@ namespace Mechanic.Tests
             Assert.Contains("partState \"Battery " + health + "%\"", Do("part Battery"));
             Do("tap analizeButton");
             Top<AnalysisResultsState>();
+            Assert.Equal(2, game.TopScreen.GetComponentsInChildren<AnalysisItem>().Length);
         }
 
         [Fact]

@@ -56,6 +56,11 @@ namespace States
             var vehicle = startParameter.vehicle.GetComponent<Vehicle>();
             // One row is added per part the vehicle reports as broken.
             var partsInfo = vehicle.GetBrokenPartsInfo();
+            // Rows from an earlier opening go first, so each part is listed once.
+            foreach (Transform row in connector.analysisParent.transform)
+            {
+                Destroy(row.gameObject);
+            }
   
             foreach (var info in partsInfo)
             {
