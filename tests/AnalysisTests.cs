@@ -93,7 +93,15 @@ namespace Mechanic.Tests
             Assert.InRange(car.transform.position.y, -0.01f, 0.01f);
             Transform camera = Object.FindObjectOfType<VehicleTuningCamera>().transform;
             Assert.InRange(Vector3.Distance(camera.position, car.transform.position), 5f, 12f);
-            Do("hold gasPedal 6");
+
+            // Left and started again, the drive counts from 0.
+            Do("tap backButton");
+            Do("tap rightButton");
+            Do("tap analizeButton");
+            Do("tap testDriveButton");
+            Wait(2.5f);
+            Assert.Contains("distanceText \"Distance 16/100\"", Do("hold gasPedal 2"));
+            Do("hold gasPedal 8");
 
             Top<AnalysisResultsState>();
             Do("tap backButton");

@@ -25,6 +25,7 @@ namespace States
         public void SetMaxDistance(float distance)
         {
             maxDistance = distance;
+            lastDistance = 0;
             SetDistanceText(0, maxDistance);
         }
 
