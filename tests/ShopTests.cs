@@ -161,6 +161,10 @@ namespace Mechanic.Tests
             Assert.True(Tools[0].IsUnlocked);
             Assert.False(DeliveryData.HasDelivery(Tools[0].IsLockedKey));
             Assert.DoesNotContain("OrderToolState", Stack);
+
+            Do("tap rightButton");
+            Do("tap toolsButton");
+            Assert.Contains("[orderButton \"Order\"", Do("tap button 2"));
         }
 
         [Fact]

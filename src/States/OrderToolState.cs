@@ -17,6 +17,8 @@ namespace States
 		private OrderToolStateStartParameter startParameter;
 		private int toolPrice;
 		private bool isOrdered;
+		private string orderButtonKey;
+		private string orderButtonText;
 
 		protected override bool hasBackground
 		{
@@ -60,6 +62,17 @@ namespace States
 			// Reset before the first UpdateOrderButton so a pending delivery switches the button
 			// to get-it-now again when the screen reopens.
 			isOrdered = false;
+			// The order button's label goes back to the one the scene gave it, which get-it-now
+			// replaces.
+			TranslateText orderLabel = connector.orderButton.GetComponentInChildren<TranslateText> ();
+			if (orderButtonText == null) {
+				orderButtonKey = orderLabel.translationKey;
+				orderButtonText = orderLabel.defaultText;
+			}
+			orderLabel.translationKey = orderButtonKey;
+			orderLabel.defaultText = orderButtonText;
+			orderLabel.ClearVisitors ();
+			orderLabel.ForceRefresh ();
 			UpdatePrice ();
 			UpdateOrderButton ();
 		}
