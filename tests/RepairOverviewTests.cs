@@ -93,12 +93,13 @@ namespace Mechanic.Tests
             StartFirstJob();
             Do("part Rear Left Wheel");
             Do("tap unmountButton");
+            Do("part Rear Left Brake");
 
-            Do("tap backButton");
+            Assert.Contains("partState \"Rear Left Wheel ???\"", Do("tap backButton"));
             Assert.True(Part("Rear Left Wheel").gameObject.activeSelf);
             Assert.True(GlobalData.repairVehicleScene.vehicle.HasSelectedGroup());
 
-            Do("tap backButton");
+            Assert.DoesNotContain("tutorialText", Do("tap backButton"));
             Assert.False(GlobalData.repairVehicleScene.vehicle.HasSelectedGroup());
             Assert.True(Part("Hood").GetComponent<MeshRenderer>().enabled);
 

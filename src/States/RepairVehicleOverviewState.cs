@@ -432,10 +432,12 @@ namespace States
 			if (vehicle.HasSelectedPart () && vehicle.HasPartToUnmount ()) {
 				vehicle.MountLastHiddenPart ();
 				EnablePartButtons (vehicle.GetSelectedPartInfo ());
+				UpdateTutorial (vehicle.GetSelectedPartInfo ());
 			} else if (vehicle.HasSelectedGroup ()) {
 				vehicle.ShowVehicle ();
 				connector.partDataPanel.gameObject.SetActive (false);
 				DisablePartButtons ();
+				UpdateTutorialText ();
 				garageCamera.ChangeLookAtPosition (garage.VehiclePivot.position);
 				garageCamera.ChangeDistance (garage.DefaultDistance);
 			}
