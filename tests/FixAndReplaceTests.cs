@@ -86,6 +86,9 @@ namespace Mechanic.Tests
             Assert.Equal(LayerMask.NameToLayer("Part"), wheel.gameObject.layer);
             Assert.Equal(health, wheel.GetVehiclePartInfo().HealthPercentage);
             Assert.True(GlobalData.repairVehicleScene.vehicle.gameObject.activeSelf);
+
+            Do("tap fixButton");
+            Assert.Single(Object.FindObjectsOfType<CleanInput>());
         }
 
         [Fact]

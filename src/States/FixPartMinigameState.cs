@@ -211,7 +211,8 @@ namespace States
             partCamera.transform.position = GlobalData.repairVehicleScene.garageCamera.cameraController.position;
             partCamera.transform.rotation = rot;
 
-            playerInput = connector.cam.gameObject.AddComponent<CleanInput>();
+            // One input on the camera for every try, so an abandoned try leaves none behind.
+            playerInput = connector.cam.gameObject.GetOrCreateNew<CleanInput>();
             playerInput.Init(partGO, partCamera, HIT_DIST);
         }
 
