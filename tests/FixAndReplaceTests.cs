@@ -37,20 +37,29 @@ namespace Mechanic.Tests
         [Fact]
         public void RubbingADamagedPartFixesItAndPutsItBack()
         {
-            OpenMinigameOnADamagedWheel();
-            Assert.Equal(LayerMask.NameToLayer("Render"), wheel.gameObject.layer);
-            Assert.Equal("_X/Diffuse + Damage", wheel.GetComponent<MeshRenderer>().sharedMaterials[0].shader.name);
+            StartFirstJob();
+            Do("part Hood");
+            Do("tap analizeElementButton");
+            Do("tap unmountButton");
+            Wait(2f);
+            VehiclePart battery = Part("Battery");
+            battery.DamagePart(80, 50);
+            Do("part Battery");
+            Do("tap analizeElementButton");
+            Do("tap fixButton");
+            Assert.Equal(LayerMask.NameToLayer("Render"), battery.gameObject.layer);
+            Assert.Equal("_X/Diffuse + Damage", battery.GetComponent<MeshRenderer>().sharedMaterials[0].shader.name);
             Assert.False(GlobalData.repairVehicleScene.vehicle.gameObject.activeSelf);
 
             Do("rub 3");
             Wait(3f);
 
             Assert.Contains("message \"Part fixed!\"", game.Screen());
-            Assert.Equal(100f, wheel.GetVehiclePartInfo().HealthPercentage);
-            Assert.Equal("FrontSuspension", wheel.transform.parent.name);
-            Assert.Equal(new Vector3(-0.85f, 0f, 0f), wheel.transform.localPosition);
-            Assert.Equal(LayerMask.NameToLayer("Part"), wheel.gameObject.layer);
-            Assert.Equal("_X/Diffuse + Color Highlight", wheel.GetComponent<MeshRenderer>().sharedMaterials[0].shader.name);
+            Assert.Equal(100f, battery.GetVehiclePartInfo().HealthPercentage);
+            Assert.Equal("Engine", battery.transform.parent.name);
+            Assert.Equal(new Vector3(0.4f, 0.9f, 1.3f), battery.transform.localPosition);
+            Assert.Equal(LayerMask.NameToLayer("Part"), battery.gameObject.layer);
+            Assert.Equal("_X/Diffuse + Color Highlight", battery.GetComponent<MeshRenderer>().sharedMaterials[0].shader.name);
             Do("tap rightButton");
             Top<RepairVehicleOverviewState>();
         }

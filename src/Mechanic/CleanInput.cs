@@ -48,9 +48,8 @@ namespace Mechanic
             Color cleanColor = new Color(0f, 0f, 0f, 0f);
             Color[] colors = mesh.colors;
 
-            // Radius is half the largest bounds axis in local space, while the distances below are
-            // measured in world space.
-            float radius = mesh.bounds.size.BiggestAxis() / 2;
+            // Radius is half the largest bounds axis in world space, like the distances below.
+            float radius = Vector3.Scale(mesh.bounds.size, partFilter.transform.lossyScale).BiggestAxis() / 2;
 
             for (int i = 0; i < vertices.Length; i++)
             {
