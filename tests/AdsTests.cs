@@ -40,18 +40,13 @@ namespace Mechanic.Tests
         }
 
         [Fact]
-        public void TheAdsPopupPaysAfterFiveSecondsAndRunsTheCallersAction()
+        public void TheAdsPopupPaysForAWatchedVideoOnlyAndRunsTheCallersAction()
         {
             OpenWatchAdsPopup();
             Assert.Contains("\"Watch an ad to get 50 coins\"", game.Screen());
             int shown = PlayerPrefs.GetInt("stats.ad_shown");
 
             Assert.Contains("rewarded video shown", ConsoleOf(() => Do("tap unlockButton")));
-            Assert.Contains("\"Waiting for the video...\"", game.Screen());
-            Wait(4.8f);
-            Assert.Equal(300, GlobalData.coins);
-
-            Wait(0.3f);
             Assert.Equal("GarageState > ChooseGarageState", Stack);
             Assert.Equal(350, GlobalData.coins);
             Assert.InRange(int.Parse(game.Screen().Split("coinsText \"")[1].Split('"')[0]), 300, 350);
@@ -60,6 +55,16 @@ namespace Mechanic.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("numberOfWatchedRewardedAds"));
             Assert.Equal(1, PlayerPrefs.GetInt("stats.rewarded_ad_shown"));
             Assert.True(PlayerPrefs.GetInt("stats.ad_shown") > shown);
+
+            // A video that can't be shown pays nothing, also once the wait for it has timed out.
+            HeyzapAds.NetworkAvailable = false;
+            HZIncentivizedAd.Fetch();
+            Do("tap button 2");
+            Do("tap unlockButton");
+            Wait(6f);
+            Top<WatchXAdsPopUpState>();
+            Assert.DoesNotContain("Waiting for the video", game.Screen());
+            Assert.Equal(350, GlobalData.coins);
         }
 
         [Fact]
@@ -96,7 +101,12 @@ namespace Mechanic.Tests
         [Fact]
         public void HeyzapV2PassesEachAdEventToItsCallerAndCountsShowsAndClicks()
         {
+            // A failed rewarded fetch is fetched again before anyone asked for a video.
             NewGame();
+            HeyzapAds.NetworkAvailable = false;
+            HZIncentivizedAd.Fetch();
+            HeyzapAds.NetworkAvailable = true;
+            HZIncentivizedAd.SimulateEvent("fetch_failed", null);
             HeyzapManagerV2 heyzap = Manager.Get<HeyzapManagerV2>();
             List<string> events = new List<string>();
             int shown = PlayerPrefs.GetInt("stats.ad_shown");
@@ -116,12 +126,16 @@ namespace Mechanic.Tests
             HZBannerAd.SimulateEvent("click", null);
             HZBannerAd.SimulateEvent("hide", null);
             game.Frames(1);
+            heyzap.HideBanner();
+            HZBannerAd.SimulateEvent("error", null);
+            Assert.False(HZBannerAd.IsShowing);
+            Assert.False(heyzap.showingBanner);
 
             Assert.Equal(new[]
             {
                 "ad SHOW", "ad HIDE", "ad CLICK", "ad FAILED",
                 "video SHOW", "video VIDEO_WATCHED_TILL_END", "video HIDE", "video VIDEO_NOT_WATCHED_TILL_END",
-                "banner LOADED", "banner CLICK", "banner ERROR", "banner LOADED"
+                "banner LOADED", "banner ERROR", "banner CLICK", "banner LOADED", "banner ERROR"
             }, events);
             Assert.Equal(shown + 2, PlayerPrefs.GetInt("stats.ad_shown"));
             Assert.Equal(confirmed + 2, PlayerPrefs.GetInt("stats.ad_shown_by_callbacks.heyzap"));
@@ -129,11 +143,14 @@ namespace Mechanic.Tests
 
             HeyzapAds.NetworkAvailable = false;
             HZInterstitialAd.Fetch();
+            HZIncentivizedAd.Fetch();
             events.Clear();
             heyzap.ShowInterstitialAd("test", t => events.Add("ad " + t));
-            Assert.Equal(new[] { "ad FAILED" }, events);
+            heyzap.ShowRewardedAd("test", t => events.Add("video " + t));
+            Assert.Equal(new[] { "ad FAILED", "video FAILED" }, events);
             Assert.Equal(shown + 2, PlayerPrefs.GetInt("stats.ad_shown"));
         }
+
 
         [Fact]
         public void HeyzapV1RunsItsInterstitialCallbackOnShowAndPassesTheRewardedResult()
@@ -151,6 +168,13 @@ namespace Mechanic.Tests
             bool? completed = null;
             heyzap.TryToShowRewardedAdWithTag("test", c => completed = c);
             Assert.True(completed);
+
+            HeyzapAds.NetworkAvailable = false;
+            HZIncentivizedAd.Fetch();
+            int counted = PlayerPrefs.GetInt("stats.ad_shown");
+            heyzap.TryToShowRewardedAdWithTag("test", c => completed = c);
+            Assert.False(completed);
+            Assert.Equal(counted, PlayerPrefs.GetInt("stats.ad_shown"));
 
             heyzap.ShowBanner();
             HZBannerAd.Hide();

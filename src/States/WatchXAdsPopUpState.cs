@@ -96,10 +96,10 @@ namespace States
 			}
 			else
 			{
-				// The result of this callback is ignored, so the reward comes from the timeout in
-				// OnGUI.
-				AdsHandler.TryToShowRewardedVideo(b => {});
+				// Waiting starts first, so a result that comes at once ends it; the timeout in OnGUI
+				// rewards only when no result has come.
 				ShowOverlayAndStartWaiting();
+				AdsHandler.TryToShowRewardedVideo(InterstitalAdShowCallback);
 			}
 		}
 
@@ -110,8 +110,8 @@ namespace States
 
 		private void OnGUI()
 		{
-			// Once 5 real-time seconds pass while waiting, the overlay closes and the reward is
-			// granted.
+			// Once 5 real-time seconds pass while still waiting for the result, the overlay closes
+			// and the reward is granted.
 			if (waitingForAdCallback && Time.realtimeSinceStartup > callbackTimeoutTime)
 			{
 				HideOverlayAndEndWaiting();
@@ -140,6 +140,7 @@ namespace States
 			{
 				if (ok)
 				{
+					HideOverlayAndEndWaiting();
 					WatchedDesiredAd();
 				}
 				else

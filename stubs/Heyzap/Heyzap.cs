@@ -104,6 +104,7 @@ namespace Heyzap
         private static readonly AdUnit unit = new AdUnit("rewarded video");
 
         public static void Fetch() => unit.Fetch();
+        public static bool IsAvailable() => unit.IsAvailable();
         public static void ShowWithOptions(HZIncentivizedShowOptions options) => unit.Show(options, "incentivized_result_complete");
         public static void SetDisplayListener(AdDisplayListener listener) => unit.listener = listener == null ? null : new Action<string, string>(listener);
 

@@ -112,11 +112,17 @@ namespace Common.Managers
             };
 
             onRewardedAdResult = callback;
-            // Rewarded ads are shown without an availability check, and AdShown is counted on
-            // every call.
-            HZIncentivizedAd.ShowWithOptions(showOptions);
+            // With no rewarded ad available, nothing is shown or counted and the caller gets false.
+            if (HZIncentivizedAd.IsAvailable())
+            {
+                HZIncentivizedAd.ShowWithOptions(showOptions);
 
-            statsManager.AdShown();
+                statsManager.AdShown();
+            }
+            else if (callback != null)
+            {
+                callback.Invoke(false);
+            }
         }
 
         #endregion

@@ -114,11 +114,16 @@ namespace Common.Managers
 				Tag = UnityEngine.Application.productName + "." + adTag
 			};
 
+			// As with interstitials: with no rewarded ad available, the caller gets FAILED at once
+			// and no show is counted.
 			rewardedCallback = callback;
+			if (HZIncentivizedAd.IsAvailable()) {
+				statsManager.AdShown();
 
-			statsManager.AdShown();
-
-			HZIncentivizedAd.ShowWithOptions(showOptions);
+				HZIncentivizedAd.ShowWithOptions(showOptions);
+			} else if (callback != null) {
+				callback.Invoke(RewardedAdCallbackType.FAILED);
+			}
 		}
 
 		#endregion
@@ -231,6 +236,11 @@ namespace Common.Managers
 				statsManager.AdClicked();
 			}
 
+			// A failed fetch is retried whether or not a rewarded callback is set.
+			if (adState == "fetch_failed") {
+				HZIncentivizedAd.Fetch();
+			}
+
 			if (rewardedCallback != null) {
 				switch(adState)
                 {
@@ -246,11 +256,6 @@ namespace Common.Managers
 					case "failed":
 						rewardedCallback.Invoke(RewardedAdCallbackType.FAILED);
 						break;
-					// A new fetch starts only when a rewarded callback is set, because this case
-					// sits inside the null check.
-					case "fetch_failed":
-						HZIncentivizedAd.Fetch();
-						break;
 					case "incentivized_result_complete":
 						rewardedCallback.Invoke(RewardedAdCallbackType.VIDEO_WATCHED_TILL_END);
 						break;
@@ -262,8 +267,8 @@ namespace Common.Managers
 		}
 		
 		void HZBannerAdListener(string adState, string adTag) {
-			if (adState == "error") {
-				// ShowBanner sets showingBanner back to true.
+			if (adState == "error" && showingBanner) {
+				// Re-shows the banner only while it is wanted; HideBanner clears showingBanner.
 				ShowBanner(bannerCallback, lastBannerPosition);
 			} else if (adState == "click") {
 				statsManager.AdClicked();
@@ -276,9 +281,7 @@ namespace Common.Managers
 					case "loaded":
 						bannerCallback.Invoke(BannerAdCallbackType.LOADED);
 						break;
-					case "hide":
-						// The caller receives ERROR for the SDK "hide" state. The "error" state
-						// only triggers the re-show above.
+					case "error":
 						bannerCallback.Invoke(BannerAdCallbackType.ERROR);
 						break;
 					case "click":
