@@ -28,8 +28,9 @@ namespace Common.Managers.SocialPlatforms
             // social connections.
             PlayGamesPlatform.Instance.LoadScores(rankingId, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Social, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) =>
             {
-                // The callback runs only for valid data; callers are never notified otherwise.
-                if (data.Valid)
+                // The callback runs only for valid data holding a score; callers are never
+                // notified otherwise.
+                if (data.Valid && data.Scores.Length > 0)
                 {
                     IScore score = data.Scores[0];
                     onPlayerScoreLoaded(score);
@@ -42,7 +43,7 @@ namespace Common.Managers.SocialPlatforms
             // Top score among social connections, a single row.
             PlayGamesPlatform.Instance.LoadScores(rankingId, LeaderboardStart.TopScores, 1, LeaderboardCollection.Social, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) =>
             {
-                if (data.Valid)
+                if (data.Valid && data.Scores.Length > 0)
                 {
                     IScore score = data.Scores[0];
                     onBestFriendScoreLoaded(score);
@@ -55,7 +56,7 @@ namespace Common.Managers.SocialPlatforms
             // Same as the friend query but over the public collection, giving the global best.
             PlayGamesPlatform.Instance.LoadScores(rankingId, LeaderboardStart.TopScores, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) =>
             {
-                if (data.Valid)
+                if (data.Valid && data.Scores.Length > 0)
                 {
                     IScore score = data.Scores[0];
                     onBestScoreLoaded(score);
