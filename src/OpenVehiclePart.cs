@@ -60,8 +60,8 @@ public class OpenVehiclePart : VehiclePartBehaviour
         PlaySound(GameSound.DOOR_OPEN);
 
         Quaternion fromRotation = GetDefaultRotation(partGameObject);
-        // The opening angle is rotated into the part's frame and then read as Euler angles.
-        Quaternion toRotation = Quaternion.Euler(fromRotation * openingAngle);
+        // The opening angle is turned in the part's own frame, composed onto the closed pose.
+        Quaternion toRotation = fromRotation * Quaternion.Euler(openingAngle);
         float currentTime = 0f;
 
         // If openingTime is zero or less, the loop is skipped and the part snaps straight to its

@@ -1,6 +1,8 @@
 using System.Linq;
+using Example;
 using Gameplay;
 using States;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using VehicleAssembly;
 using Xunit;
@@ -53,6 +55,22 @@ namespace Mechanic.Tests
 
             Top<OrderToolState>();
             Assert.Equal("Wrench", ((OrderToolStateConnector)game.TopScreen).toolName.text);
+        }
+
+        [Fact]
+        public void BreakingAGroupWhosePartsAllNeedALockedToolLeavesItWhole()
+        {
+            NewGame();
+            GameObject car = Object.Instantiate(Mechanic.GameConfig.instance.vehicles[0]);
+            VehiclePart brake = car.GetComponentsInChildren<VehiclePart>().Single(p => p.name == "Rear Left Brake");
+            GameObject holder = new GameObject("Brakes");
+            holder.SetActive(false);
+            VehiclePartGroup brakes = holder.AddComponent<VehiclePartGroup>();
+            GameWorld.Set(brakes, "vehicleParts", new[] { brake });
+            brake.transform.SetParent(holder.transform, false);
+
+            brakes.Break(1f, 1f, 1f);
+            Assert.Equal(100f, brake.GetVehiclePartInfo().HealthPercentage);
         }
 
         [Fact]

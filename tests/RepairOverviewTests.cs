@@ -51,6 +51,9 @@ namespace Mechanic.Tests
         public void CheckingShowsHealthAndUnmountingHidesOrOpensThePart()
         {
             StartFirstJob();
+            // The car stands turned, as on a garage whose pivot is turned: the hood opens about its
+            // own axis.
+            GlobalData.repairVehicleScene.vehicle.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
             Do("part Rear Left Wheel");
             string screen = Do("tap analizeElementButton");
             int health = (int)Part("Rear Left Wheel").GetVehiclePartInfo().HealthPercentage;
@@ -70,6 +73,20 @@ namespace Mechanic.Tests
             Wait(1f);
             Assert.InRange(halfOpen, 10f, 50f);
             Assert.Equal(60f, Quaternion.Angle(closed, Part("Hood").transform.rotation), 0);
+            Assert.Equal(0f, Quaternion.Angle(closed * Quaternion.Euler(-60f, 0f, 0f), Part("Hood").transform.rotation), 0);
+        }
+
+        [Fact]
+        public void HidingAGroupRemountsItsPartsAndLeavesNoneToPutBack()
+        {
+            StartFirstJob();
+            Do("part Rear Left Wheel");
+            Do("tap unmountButton");
+            VehiclePartGroup wheels = GlobalData.repairVehicleScene.vehicle.GetComponentsInChildren<VehiclePartGroup>().Single(g => g.DefaultName == "Wheels");
+
+            wheels.HideAll();
+            Assert.True(Part("Rear Left Wheel").IsPartMounted);
+            Assert.False(wheels.HasPartToUnmount());
         }
 
         [Fact]

@@ -100,10 +100,10 @@ namespace VehicleAssembly
             {
                 additionalMeshRenderers.ForEach(p => p.enabled = true);
             }
+            unmountedParts.Clear();
         }
         /// <summary>
-        /// Mounts before hiding, so hidden parts count as mounted and the unmount stack does not
-        /// change.
+        /// Mounts before hiding, so hidden parts count as mounted and the unmount stack is emptied.
         /// </summary>
         public void HideAll()
         {
@@ -117,6 +117,7 @@ namespace VehicleAssembly
             {
                 additionalMeshRenderers.ForEach(p => p.enabled = false);
             }
+            unmountedParts.Clear();
         }
         public void UnmountSelectedPart()
         {
@@ -242,6 +243,7 @@ namespace VehicleAssembly
             if (partsToBreak.Length == 0 || partsToBreak == null)
             {
                 Debug.LogError("Problem in object : " + gameObject.transform.GetChild(0).gameObject.name);
+                return;
             }
             // At least one random part is always destroyed before the chance rolls.
             var randomPart = Misc.Random(partsToBreak);
