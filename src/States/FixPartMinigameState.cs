@@ -145,6 +145,7 @@ namespace States
             var mr = partGO.GetComponent<MeshRenderer>();
 
             // Shaders are stored in material order; RevertShaders restores them by the same index.
+            startShaders.Clear();
             foreach (var mat in mr.sharedMaterials)
             {
                 startShaders.Add(mat.shader);
@@ -323,6 +324,9 @@ namespace States
             for (int i = 0; i < mr.sharedMaterials.Length; ++i)
             {
                 mr.sharedMaterials[i].shader = startShaders[i];
+                // The overlay textures made for this try are released with it.
+                Destroy(mr.sharedMaterials[i].GetTexture("_ColorTex"));
+                Destroy(mr.sharedMaterials[i].GetTexture("_FixedTex"));
             }
         }
     }

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace VehicleAssembly
 {
     /// <summary>
-    /// Awake reads the MeshRenderer's shader and every mount path calls the behaviour, so both
+    /// Awake reads the MeshRenderer's shaders and every mount path calls the behaviour, so both
     /// components must exist.
     /// </summary>
     [RequireComponent(typeof(MeshRenderer))]
@@ -67,7 +67,7 @@ namespace VehicleAssembly
         private VehiclePartStatus status = new VehiclePartStatus();
 
         private MeshRenderer meshRenderer;
-        private Shader defaultShader = null;
+        private Shader[] defaultShaders = null;
         private Shader highlightShader = null;
         #endregion
         #region Overriden Methods
@@ -168,7 +168,7 @@ namespace VehicleAssembly
         {
             for (var i = 0; i < meshRenderer.sharedMaterials.Length; i++)
             {
-                meshRenderer.sharedMaterials[i].shader = defaultShader;
+                meshRenderer.sharedMaterials[i].shader = defaultShaders[i];
             }
         }
         /// <summary>
@@ -202,8 +202,8 @@ namespace VehicleAssembly
         private void Awake()
         {
             meshRenderer = GetComponent<MeshRenderer>();
-            // The shader is captured before any highlight so DisableHighlight can restore it.
-            defaultShader = meshRenderer.material.shader;
+            // The shaders are captured before any highlight so DisableHighlight can restore each.
+            defaultShaders = meshRenderer.materials.Select(m => m.shader).ToArray();
             highlightShader = Shader.Find(highlightShaderName);
 
             var collider = GetComponent<Collider>();

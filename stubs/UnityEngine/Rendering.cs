@@ -230,6 +230,7 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => m_properties[name] = value;
         public Color GetColor(string name) => m_properties.TryGetValue(name, out object v) && v is Color c ? c : Color.white;
         public void SetTexture(string name, Texture value) => m_properties[name] = value;
+        public Texture GetTexture(string name) => m_properties.TryGetValue(name, out object v) ? v as Texture : null;
 
         internal override Object CloneObject() => new Material(this);
     }
