@@ -151,7 +151,6 @@ namespace Mechanic.Tests
             Assert.Equal(shown + 2, PlayerPrefs.GetInt("stats.ad_shown"));
         }
 
-
         [Fact]
         public void HeyzapV1RunsItsInterstitialCallbackOnShowAndPassesTheRewardedResult()
         {
