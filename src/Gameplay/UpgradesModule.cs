@@ -45,7 +45,7 @@ namespace Gameplay
 				descriptions.AddDescription( keyToolPrice( i ), i * 100 );
 				descriptions.AddDescription( keyToolDeliveryTime( i ), i * 30 );
 				// Float division keeps the fraction. With 5 tools, tool 2 gets 2 / 4 = 0.5.
-				descriptions.AddDescription( keyToolDifficultyCap( i ), (float)i / ((float)upgradesConfig.Tools.Length - 1) );
+				descriptions.AddDescription( keyToolDifficultyCap( i ), (float)i / (upgradesConfig.Tools.Length - 1) );
 				descriptions.AddDescription( keyToolGetItNowPrice( i ), i * 50 );
 			}
 			// Id 0 is outside the loop, so it gets its own fixed cap.

@@ -28,7 +28,7 @@ namespace States
 
 		public void AddPart (VehiclePartData vehiclePartData, string translatedName, Sprite sprite, int owned, bool unlocked)
 		{
-			GameObject partItem = Instantiate (partItemPrefab, partItemParent.transform, false) as GameObject;
+			GameObject partItem = Instantiate (partItemPrefab, partItemParent.transform, false);
 			PartShopItem partShopItem = partItem.GetComponent<PartShopItem> ();
 			partShopItem.vehiclePartData = vehiclePartData;
 			partShopItem.partIcon.sprite = sprite;

@@ -153,7 +153,7 @@ namespace States
 
 		private void SpawnCamera()
 		{
-			GameObject cameraPlatform = Instantiate (GameConfig.instance.cameraPrefab) as GameObject;
+			GameObject cameraPlatform = Instantiate (GameConfig.instance.cameraPrefab);
 			garageCamera = new GarageCamera (garage.cameraConfig ,vehicle.transform, cameraPlatform.transform, connector.dragButton);
 
 

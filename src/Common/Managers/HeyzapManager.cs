@@ -210,8 +210,7 @@ namespace Common.Managers
         /// </summary>
         static void TrackClickStat()
         {
-            StatsManager sm = Manager.Get<StatsManager>();
-            sm.AdClicked();
+            Manager.Get<StatsManager>().AdClicked();
         }
 
         #endregion

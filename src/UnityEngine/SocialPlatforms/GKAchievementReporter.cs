@@ -17,7 +17,7 @@ namespace UnityEngine.SocialPlatforms
             else
             {
                 // No callback is passed, so success or failure is not observed here.
-                Social.ReportProgress(achievementID, (double)progress, null);
+                Social.ReportProgress(achievementID, progress, null);
             }
         }
     }
